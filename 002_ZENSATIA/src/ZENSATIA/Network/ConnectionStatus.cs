@@ -1,0 +1,17 @@
+namespace ZENSATIA.Network
+{
+    /// <summary>
+    /// ConnectedAndValidated is 1 and Connected is 2, so the values do not grow with connection
+    /// progress.
+    /// </summary>
+    internal enum ConnectionStatus : int
+    {
+        Undefined = 0,
+        ConnectedAndValidated,
+        Connected,
+        Connecting,
+        Disconnected,
+        Failed,
+        NoAuth
+    }
+}

@@ -1,0 +1,28 @@
+namespace ZENSATIA.Ubiquity.Network
+{
+    /// <summary>
+    /// NoValue is -1 and All is 0. Real operations start at 1, and the order of members fixes their
+    /// values.
+    /// </summary>
+    internal enum ConnectionLogsOperation
+    {
+        NoValue = -1,
+        All = 0,
+        KillProcess,
+        StartProcess,
+        ChatMessage,
+        RemoteDesktopStart,
+        RemoteDesktopEnd,
+        FileSend,
+        FileDelete,
+        FileCopy,
+        FileRename,
+        DeviceReboot,
+        VPNConnectionStart,
+        VPNConnectionEnd,
+        VPNCommunication,
+        SerialConnectionStart,
+        SerialConnectionStop,
+        OperationLimitExceeded
+    }
+}

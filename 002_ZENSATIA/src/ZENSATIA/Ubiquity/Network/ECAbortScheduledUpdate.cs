@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+
+namespace ZENSATIA.Ubiquity.Network
+{
+    /// <summary>
+    /// Success is 0 here, unlike several other result enums.
+    /// </summary>
+    internal enum ECAbortScheduleUpdateResultCode
+    {
+        Success = 0,
+        Error = 1
+    }
+
+    /// <summary>
+    /// Asks to abort scheduled updates for the listed device IDs.
+    /// </summary>
+    [ProtocolStruct]
+    internal struct ECAbortScheduledUpdate
+    {
+        [StructField(0)]
+        public List<int> Devices;
+    }
+
+    [ProtocolStruct]
+    internal struct ECAbortScheduledUpdateReply
+    {
+        [StructField(0)]
+        public ECAbortScheduleUpdateResultCode Result;
+    }
+}

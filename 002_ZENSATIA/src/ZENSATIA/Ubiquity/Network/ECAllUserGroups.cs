@@ -1,0 +1,26 @@
+using System.Collections;
+
+namespace ZENSATIA.Ubiquity.Network
+{
+    /// <summary>
+    /// ArrayList is the one field type that ReadPayload expands into extra list records.
+    /// </summary>
+    [ProtocolStruct]
+    internal struct ECAllUserGroupsReply
+    {
+        [StructField(0)]
+        public ArrayList List;
+    }
+
+    /// <summary>
+    /// Selects whether users, groups or both are returned.
+    /// </summary>
+    [ProtocolStruct]
+    internal struct ECAllUserGroupsRequest
+    {
+        [StructField(0)]
+        public bool Users;
+        [StructField(1)]
+        public bool Groups;
+    }
+}
