@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using DocoptNet;
 using LocalizationResources;
 
@@ -58,6 +59,79 @@ namespace Runtime
 			"   -v --version                        Show version.", Environment.NewLine,
 			Environment.NewLine
 		);
+
+		/// <summary>
+		/// Parses the arguments against the usage text and makes the matching proxy call. The out
+		/// value is printed on Success, and the result's value is the exit code. The proxy is
+		/// disposed when the call is done.
+		/// </summary>
+		public int Execute(string[] args)
+		{
+			using (runtimeProxy)
+			{
+				IDictionary<string, ValueObject> arguments;
+				try
+				{
+					arguments = new Docopt().Apply(usage, args, help: true, version: RuntimeCommon.Version, exit: false);
+				}
+				catch (DocoptExitException e)
+				{
+					Console.WriteLine(e.Message);
+					return 0;
+				}
+				catch (DocoptInputErrorException e)
+				{
+					Console.WriteLine(e.Message);
+					return 1;
+				}
+
+				if (arguments["--connect"].IsTrue)
+				{
+					runtimeProxy.Connect();
+					return 0;
+				}
+				if (arguments["--disconnect"].IsTrue)
+				{
+					runtimeProxy.Disconnect();
+					return 0;
+				}
+				int value;
+				if (arguments["--getAnonymousID"].IsTrue)
+				{
+					string anonymousID;
+					return Report(runtimeProxy.GetAnonymousID(out anonymousID), anonymousID);
+				}
+				if (arguments["--remoteAccessServiceConnected"].IsTrue)
+					return Report(runtimeProxy.IsConnectedToAccessServer(out value), value);
+				if (arguments["--remoteAccessSessionCount"].IsTrue)
+					return Report(runtimeProxy.GetRemoteAccessSessionCount(out value), value);
+				if (arguments["--exportConnectionLog"].IsTrue)
+					return Report(runtimeProxy.ExportConnectionLog(new[] { arguments["--fromDate"].ToString(), arguments["--toDate"].ToString(), arguments["--outputDirectory"].ToString() }), null);
+				if (arguments["--canRequestAssistance"].IsTrue)
+					return Report(runtimeProxy.CanRequestAssistance(out value), value);
+				if (arguments["--getRequestAssistanceStatus"].IsTrue)
+					return Report(runtimeProxy.GetRequestAssistanceStatus(out value), value);
+				if (arguments["--requestAssistance"].IsTrue)
+				{
+					string[] info = arguments["--name"].Value == null ? new string[0]
+						: new[] { arguments["--name"].ToString(), arguments["--contact"].ToString(), arguments["--description"].ToString() };
+					return Report(runtimeProxy.RequestAssistance(info), null);
+				}
+				return Report(runtimeProxy.CloseAssistance(), null);
+			}
+		}
+
+		/// <summary>
+		/// Prints the value, if there is one, when the result is Success (0); the result's value
+		/// is the exit code.
+		/// </summary>
+		private static int Report(Enum result, object value)
+		{
+			int code = (int)Convert.ToUInt32(result);
+			if (code == 0 && value != null)
+				Console.WriteLine(value);
+			return code;
+		}
 
 		/// <summary>
 		/// Returns a new array without the elements up to index.

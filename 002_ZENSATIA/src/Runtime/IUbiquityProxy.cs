@@ -105,9 +105,12 @@ namespace Runtime {
 
 
 	internal enum SupervisorConnectionStatus {
-		Disconnected,
-		WaitingForAuthorization,
-		Connected
+		/// <summary>
+		/// Explicit values keep the wire meaning fixed if members are reordered.
+		/// </summary>
+		Disconnected				= 0x00,
+		WaitingForAuthorization		= 0x01,
+		Connected					= 0x02,
 	}
 
 	internal struct SupervisorChatMessage {

@@ -3,7 +3,6 @@ namespace Runtime
     using System.IO;
     using Microsoft.Win32;
     using ZENSATIA.Common;
-    using ZENSATIA.Ubiquity.Common;
     using LocalizationResources;
     using ZENSATIA.Ubiquity.Network;
 
@@ -33,6 +32,8 @@ namespace Runtime
                 var companyRootPath = Path.Combine(rootPath, AppResources.CompanyName);
 
                 BinBasePath = @"/usr/local/bin";
+                // RelativeApplicationDataPath is converted to this platform's separators before
+                // combining.
                 DataBasePath = Path.Combine(rootPath, AppResources.RelativeApplicationDataPath.ToPlatformSpecificPath());
                 // Logs go to their own persistent log tree rather than under the data root.
                 LogBasePath = Path.Combine(@"/persistent/log", AppResources.RelativeApplicationDataPath.ToPlatformSpecificPath());

@@ -4,6 +4,7 @@ using ZENSATIA.Ubiquity.Network;
 
 
 namespace Runtime {
+	// ServerAccess sends helper instructions over how to take next frame
 	/// <summary>
 	/// StructField indexes set the wire order of fields, so renumbering or reusing an index breaks
 	/// compatibility with the agent on the other end.
@@ -18,12 +19,16 @@ namespace Runtime {
 		public int			Version;
 		[StructField(3)]
 		public uint			PreferredEncoding;
+		/// <summary>
+		/// Sequence number of the last frame sent, carried back with the refresh command.
+		/// </summary>
 		[StructField(4)]
 		public int 			SentSeq;
 		[StructField(5)]
 		public bool			FullRefresh;
 	}
 
+	// ServerAccess sends helper screen refresh parameters
 	/// <summary>
 	/// Carries no encoding field; IPCScreenRefreshV2 adds Encoding at index 5 and moves Stuff to
 	/// index 6.
@@ -40,12 +45,20 @@ namespace Runtime {
 		public int			Height;
 		[StructField(4)]
 		public int			Count;
+		/// <summary>
+		/// Payload for the rectangle at X, Y with the given Width and Height; unlike the V2 layout
+		/// it carries no encoding field.
+		/// </summary>
 		[StructField(5)]
 		public byte[]		Stuff;
 	}
 
+	// A server announces new screen parameter to helper (screen resolution or encoding changed).
 	[ProtocolStruct]
 	internal struct IPCReplyScreenRefresh {
+		/// <summary>
+		/// Identifies which supervisor the new screen parameters apply to.
+		/// </summary>
 		[StructField(0)]
 		public byte[]		SupervisorID;
 		[StructField(1)]
@@ -54,10 +67,15 @@ namespace Runtime {
 		public int			ScreenWidth;
 		[StructField(3)]
 		public int			ScreenHeight;
+		/// <summary>
+		/// Depth is counted in bytes per pixel, not bits.
+		/// </summary>
 		[StructField(4)]
 		public int			ScreenDepthBytes;
 		/// <summary>
 		/// Encoding the agent chose from the PreferredEncoding sent in IPCScreenRefreshControl.
+		/// Encoding settled for this supervisor, which may differ from the PreferredEncoding it
+		/// asked for.
 		/// </summary>
 		[StructField(5)]
 		public uint			AgreedEncoding;
@@ -81,6 +99,9 @@ namespace Runtime {
 		public int			Height;
 		[StructField(4)]
 		public int			Count;
+		/// <summary>
+		/// Encoding of Stuff, letting each frame state its own format.
+		/// </summary>
 		[StructField(5)]
 		public uint			Encoding;
 		[StructField(6)]
@@ -99,6 +120,7 @@ namespace Runtime {
 		public int			Cursor;
 	}
 
+	// ServerAccess sends helper result of IPCServerRuntimeAccessAuthorizationRequest
 	[ProtocolStruct]
 	internal struct IPCRuntimeAccessAuthorizationReply {
 		[StructField(0)]
@@ -107,8 +129,13 @@ namespace Runtime {
 		public bool			IsAuthorized;
 	}
 
+	// Internal helper process request to open a device request assistance session.
 	[ProtocolStruct]
 	internal struct IPCOpenDeviceRequestAssistanceRequest {
+		/// <summary>
+		/// Field indices fix the wire order, so renumbering or reusing an index breaks the other
+		/// process.
+		/// </summary>
 		[StructField(0)]
 		public string		RequestName;
 		[StructField(1)]
@@ -117,6 +144,7 @@ namespace Runtime {
 		public string		RequestDescription;
 	}
 
+	// ServerQueue send helper server connection status
 	[ProtocolStruct]
 	internal struct IPCServerConnection {
 		[StructField(0)]
@@ -129,12 +157,14 @@ namespace Runtime {
 		public string		Password;
 	}
 
+	// A server asks helper to enable/disable assistance request
 	[ProtocolStruct]
 	internal struct IPCRequestAssistanceNotify {
 		[StructField(0)]
 		public bool Enabled;
 	}
 
+	// Any process sends helper the supervisor information associated with the client
 	[ProtocolStruct]
 	internal struct IPCSupervisor {
 		[StructField(0)]
@@ -143,16 +173,24 @@ namespace Runtime {
 		public string					Name;
 		[StructField(2)]
 		public string					PublicIP;
+		/// <summary>
+		/// The enum is sent as a field, so its numeric values must match on both sides.
+		/// </summary>
 		[StructField(3)]
 		public SupervisorConnectionStatus	ConnectionStatus;
 	}
 
+	// Any process sends helper the supervisors list
 	[ProtocolStruct]
 	internal struct IPCSupervisorsList {
+		/// <summary>
+		/// Ordered list of IPCSupervisor entries, each serialized with the same field indices.
+		/// </summary>
 		[StructField(0)]
 		public List<IPCSupervisor>				Supervisors;
 	}
 
+	// ServerAccess selects a display to share
 	[ProtocolStruct]
 	internal struct IPCSelectDisplay {
 		[StructField(0)]

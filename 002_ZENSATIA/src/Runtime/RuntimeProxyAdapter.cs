@@ -4,8 +4,6 @@ namespace Runtime
     using System.Collections.Generic;
     using System.Threading;
     using ZENSATIA.Common;
-    using ZENSATIA.IPC;
-    using ZENSATIA.Access;
     using ZENSATIA.Network;
     using ZENSATIA.Ubiquity.Network;
 
@@ -148,7 +146,7 @@ namespace Runtime
                 var exportResult = ExportConnectionLog(fromDateParam, toDateParam, outputDir);
                 // The private overload returns 0 on success. A TransportException means the
                 // runtime did not reply in time.
-                return exportResult == 0 ? ExportConnectionLogResult.Success : ExportConnectionLogResult.UnableToExportLog;
+                return exportResult == 0 ? ExportConnectionLogResult.Success : ExportConnectionLogResult.ExportFailed;
             }
             catch (TransportException)
             {
@@ -383,12 +381,12 @@ namespace Runtime
                     break;
                 case RuntimeHostMessage.DeviceOpenRequestAssistanceNoInteractiveReply:
                     var openReply1 = (ECDeviceOpenRequestAssistanceReply)par;
-                    result = (openReply1.Result == DeviceOperationResult.OperationOk) ? (int)1 : (int)0;
+                    result = (openReply1.Result == ECDeviceOpenRequestAssistanceResult.Success) ? (int)1 : (int)0;
                     this.isResultReady.Set();
                     break;
                 case RuntimeHostMessage.DeviceCloseRequestAssistanceNoInteractiveReply:
                     var closeReqReply1 = (ECDeviceCloseRequestAssistanceReply)par;
-                    result = (closeReqReply1.Result == DeviceOperationResult.OperationOk) ? (int)1 : (int)0;
+                    result = (closeReqReply1.Result == ECDeviceCloseRequestAssistanceResult.Success) ? (int)1 : (int)0;
                     this.isResultReady.Set();
                     break;
                 case RuntimeHostMessage.ConnectionLogsNoInteractiveExportCompleted:

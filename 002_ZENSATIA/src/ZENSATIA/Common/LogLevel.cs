@@ -2,6 +2,7 @@ namespace ZENSATIA.Common
 {
     /// <summary>
     /// The numeric values are not contiguous, and the gaps are part of the values.
+    /// The numeric levels match syslog severities, with None at 0 for no logging.
     /// </summary>
     internal enum LogLevel : int
     {

@@ -620,7 +620,7 @@ namespace ZENSATIA.Common
         /// </summary>
         /// <param name="path">Path with backslashes as separators</param>
         /// <returns>Path with corresponding (Linux) directory separator</returns>
-        public static String ToPlatformSpecificPath(String path)
+        public static String ToPlatformSpecificPath(this String path)
         {
             // Each backslash becomes the platform separator: "a\b" gives "a/b" on Linux and stays
             // unchanged on Windows.

@@ -16,13 +16,13 @@ namespace ZENSATIA.Compression
 			///---------------------------------------------------------------------
 			private const CallingConvention CALLING_CONVENTION = CallingConvention.Cdecl;
 			///---------------------------------------------------------------------
-			/// The name of the zlib dll.
+			/// The name of the zlib library: the system zlib, whose exports carry no prefix.
 			///---------------------------------------------------------------------
-			private const string zlibPath = "Runtime0.dll";
+			private const string zlibPath = "libz.so.1";
 			///---------------------------------------------------------------------
 			/// The zlib API function prefix.
 			///---------------------------------------------------------------------
-			private const string zlibPrefix = "zlib_";
+			private const string zlibPrefix = "";
 			/// <summary>
 			/// Compression using the current stream
 			/// Warning: uses 32 Bits for destSize!

@@ -12,6 +12,10 @@ namespace ZENSATIA.Network
     {
         event NetMessageEventHandler MessageReceived;
 
+        /// <summary>
+        /// IDs are raw byte arrays; the overload without compression leaves the compression choice
+        /// to the implementation.
+        /// </summary>
         bool Send(byte[] sourceID, byte[] destID, MessageType msgID, object payload);
         /// <summary>
         /// The overload that also takes a PayloadCompression setting.

@@ -1,5 +1,8 @@
 namespace ZENSATIA.Network
 {
+    /// <summary>
+    /// Several success codes share 0, so a 0 result cannot tell which operation succeeded.
+    /// </summary>
     internal enum SSLErrorCode : int
     {
         /// <summary>

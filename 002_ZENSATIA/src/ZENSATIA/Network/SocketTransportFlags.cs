@@ -5,6 +5,7 @@ namespace ZENSATIA.Network
     /// <summary>
     /// Bit flags that can be combined. The values are spread across separate bits so that any set
     /// of flags can be tested independently.
+    /// Bit values are combined with OR; each member needs its own bit.
     /// </summary>
     [Flags]
     internal enum SocketTransportFlags
@@ -24,6 +25,7 @@ namespace ZENSATIA.Network
         VerboseLogs = 0x2000,
         /// <summary>
         /// This flag is at bit 16.
+        /// The member name is spelled this way and must stay as is for code that refers to it.
         /// </summary>
         DiscardPackectsOnThresholdReached = 0x00010000
     }

@@ -2,6 +2,7 @@ namespace ZENSATIA.Ubiquity.Network
 {
     /// <summary>
     /// Freezed is 1.
+    /// Protocol values are sent as numbers, so existing members must keep their values.
     /// </summary>
     internal enum ARAppSceneMode
     {

@@ -3,6 +3,7 @@ namespace ZENSATIA.Ubiquity.Network
     /// <summary>
     /// NoValue is -1 and All is 0. Real operations start at 1, and the order of members fixes their
     /// values.
+    /// NoValue (-1) and All (0) are filter values, not logged operations.
     /// </summary>
     internal enum ConnectionLogsOperation
     {

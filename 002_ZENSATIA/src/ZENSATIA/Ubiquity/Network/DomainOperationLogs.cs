@@ -3,6 +3,7 @@ namespace ZENSATIA.Ubiquity.Network
     /// <summary>
     /// NoValue is -1 and All is 0, the same pattern as the other log enums. Every later member
     /// takes its value from its position, so new members belong at the end.
+    /// New operations are appended at the end so stored and transmitted numbers keep their meaning.
     /// </summary>
     internal enum DomainOperationLogsOperation
     {

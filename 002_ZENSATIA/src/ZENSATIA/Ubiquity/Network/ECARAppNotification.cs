@@ -12,6 +12,8 @@ namespace ZENSATIA.Ubiquity.Network
 
     /// <summary>
     /// A notification sent from the AR app.
+    /// StructField indexes fix the wire order of fields, not their declaration order; existing
+    /// indexes must not change.
     /// </summary>
     [ProtocolStruct]
     internal struct ECARAppNotification

@@ -17,6 +17,10 @@ namespace ZENSATIA.Ubiquity.Network
     [ProtocolStruct]
     internal struct ECAbortScheduledUpdate
     {
+        /// <summary>
+        /// A null list and an empty list may serialise differently; the shown code does not say
+        /// which is sent.
+        /// </summary>
         [StructField(0)]
         public List<int> Devices;
     }

@@ -16,6 +16,8 @@ namespace ZENSATIA.Ubiquity.Network
 
     /// <summary>
     /// Besides the result, returns the OTP link and the base32 key used to set up an authenticator.
+    /// The two-factor secret and link are returned only alongside the result; fields 1 and 2 can be
+    /// empty when the result is not Success.
     /// </summary>
     [ProtocolStruct]
     internal struct ECActivateTwoFactorAuthenticationReply

@@ -5,6 +5,8 @@ namespace ZENSATIA.Ubiquity.Network
     /// <summary>
     /// Echoes the request fields, then adds Result, LockedMask, ID and Name. The StructField
     /// indices set the field order.
+    /// The reply repeats request fields 0 to 5 at the same indexes and appends result, lock mask,
+    /// id and name.
     /// </summary>
     [ProtocolStruct]
     internal struct ECAddPermissionReply

@@ -8,6 +8,9 @@ namespace ZENSATIA.Ubiquity.Network
     [ProtocolStruct]
     internal struct ECAllUserGroupsReply
     {
+        /// <summary>
+        /// An untyped ArrayList holds users and/or groups, depending on the flags in the request.
+        /// </summary>
         [StructField(0)]
         public ArrayList List;
     }

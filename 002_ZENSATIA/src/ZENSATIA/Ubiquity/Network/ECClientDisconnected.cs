@@ -8,6 +8,9 @@ namespace ZENSATIA.Ubiquity.Network
     [ProtocolStruct]
     internal struct ECClientDisconnected
     {
+        /// <summary>
+        /// Matches the GUID in ECClientInfo field 0, which identifies the client that left.
+        /// </summary>
         [StructField(0)]
         public byte[] GUID;
     }

@@ -16,6 +16,9 @@ namespace ZENSATIA.Ubiquity.Network
         public string AnonymousID;
         [StructField(3)]
         public string AnonymousPassword;
+        /// <summary>
+        /// TimeZone is an int whose unit is not fixed by this struct.
+        /// </summary>
         [StructField(4)]
         public int TimeZone;
         /// <summary>

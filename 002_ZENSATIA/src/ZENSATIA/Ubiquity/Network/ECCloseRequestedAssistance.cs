@@ -2,6 +2,7 @@ namespace ZENSATIA.Ubiquity.Network
 {
     /// <summary>
     /// Success is 0 here.
+    /// Here Success is 0 and GenericError is 1, the reverse of several other result enums.
     /// </summary>
     internal enum ECCloseRequestedAssistanceResult
     {

@@ -8,6 +8,8 @@ namespace ZENSATIA.Ubiquity.Network
 
     /// <summary>
     /// Represents a connection request
+    /// Either DeviceID or the anonymous id and password name the target; supervisor fields describe
+    /// the caller.
     /// </summary>
     [ProtocolStruct]
     internal struct ECConnect
@@ -34,6 +36,10 @@ namespace ZENSATIA.Ubiquity.Network
         /// </summary>
         [StructField(7)]
         public int ConnectionID;
+        /// <summary>
+        /// Field 8 was added last; readers that know only fields 0 to 7 must still accept the
+        /// message.
+        /// </summary>
         [StructField(8)]
         public bool RuntimeRequireUserAuthorization;
     }
@@ -44,6 +50,7 @@ namespace ZENSATIA.Ubiquity.Network
 
     /// <summary>
     /// Connection reply codes
+    /// Codes start at 1; 0 is not a defined reply.
     /// </summary>
     internal enum ConnectReplyCode
     {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ZENSATIA.RemoteControl.Network.Messages;
 
 namespace ZENSATIA.Ubiquity.Network
 {
