@@ -26,11 +26,15 @@ namespace RuntimeService
   --require-info              a request for assistance needs name, contact and description
   --open                      a request for assistance is already open
   --log <user,device,from,to> a connection record, times as yyyy-MM-dd HH:mm (repeatable)
-  --socket <path>             listen here instead of the Runtime's socket path";
+  --socket <path>             listen here instead of the Runtime's socket path
+  --image <path>              where the screen the Runtime Helper shares is written (default screen.ppm)
+
+" + Commands.Help;
 
         static int Main(string[] args)
         {
             var state = new ServiceState();
+            string imagePath = "screen.ppm";
             string socketPath = new IPCPeer { PipeName = "\\\\.\\pipe\\" + AppResources.RuntimeAppName }.UnixSocketName;
             try
             {
@@ -49,6 +53,7 @@ namespace RuntimeService
                         case "--open": state.AssistanceOpen = true; break;
                         case "--log": state.Records.Add(ConnectionRecord.Parse(args[++i])); break;
                         case "--socket": socketPath = args[++i]; break;
+                        case "--image": imagePath = args[++i]; break;
                         case "--help": Console.WriteLine(Usage); return 0;
                         default: throw new ArgumentException("unknown option " + args[i]);
                     }
@@ -61,7 +66,7 @@ namespace RuntimeService
                 return 2;
             }
 
-            var server = new Server(socketPath, state);
+            var server = new Server(socketPath, state) { ImagePath = imagePath };
             server.Start();
             Console.WriteLine("Listening on " + socketPath);
             new Commands(server).ReadStandardInput();

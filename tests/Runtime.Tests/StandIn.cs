@@ -16,6 +16,7 @@ namespace Runtime.Tests
     {
         private readonly Process process;
         private readonly StringWriter output = new StringWriter();
+        private bool disposed;
 
         public static string RepositoryRoot
         {
@@ -78,6 +79,9 @@ namespace Runtime.Tests
 
         public void Dispose()
         {
+            if (disposed)
+                return;
+            disposed = true;
             if (!process.HasExited)
                 process.Kill();
             process.WaitForExit();

@@ -19,7 +19,8 @@ namespace Runtime
 		private static void RegisterEventCallback(string eventName, WaitOrTimerCallback callback, object state)
 		{
 			// Wait blocks, so each signal gets its own thread. The callback runs once on that
-			// thread, with timedOut always false.
+			// thread, with timedOut always false. The thread is a background one, so a helper
+			// whose loop ended for another reason does not stay alive waiting for the signal.
 			new Thread(() => {
 				using (PosixSemaphore semaphore = new PosixSemaphore(eventName, false))
 				{
@@ -27,7 +28,7 @@ namespace Runtime
 					Logger.Info(eventName + " received @ " + DateTime.Now.ToString());
 				}
 				callback(state, false);
-			}) { Name = "Wait_" + eventName }.Start();
+			}) { Name = "Wait_" + eventName, IsBackground = true }.Start();
 		}
 
 		private static bool HasRemoteDesktopRequirements()
