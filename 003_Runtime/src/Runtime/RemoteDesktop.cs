@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Runtime.InteropServices;
 
-using ZENSATIA.Common;
 
 namespace Runtime
 {
@@ -40,9 +39,6 @@ namespace Runtime
 		private const int ZPixmap = 2;
 
 		[DllImport("libX11")]
-		private static extern IntPtr XDefaultRootWindow(IntPtr display);
-
-		[DllImport("libX11")]
 		private static extern int XGetWindowAttributes(IntPtr display, IntPtr window, out XWindowAttributes attributes);
 
 		[DllImport("libX11")]
@@ -57,15 +53,13 @@ namespace Runtime
 		[DllImport("libXinerama")]
 		private static extern IntPtr XineramaQueryScreens(IntPtr display, out int number);
 
-		private readonly IntPtr root;
 		private readonly ICursorHandler cursorHandler;
 
 		public RemoteDesktop()
 		{
 			if (Display == IntPtr.Zero)
 				throw new InvalidOperationException("Cannot open the X display " + Environment.GetEnvironmentVariable("DISPLAY"));
-			root = XDefaultRootWindow(Display);
-			cursorHandler = new LinuxCursorHandler(Display, (uint)root);
+			cursorHandler = new LinuxCursorHandler(Display, (uint)Root);
 		}
 
 		protected override ICursorHandler CursorHandler
@@ -90,7 +84,7 @@ namespace Runtime
 				}
 				if (list.Count == 0)
 				{
-					XGetWindowAttributes(Display, root, out XWindowAttributes attributes);
+					XGetWindowAttributes(Display, Root, out XWindowAttributes attributes);
 					list.Add(new Display(attributes.width, attributes.height, 0, 0, DepthBytes * 8, true));
 				}
 			}
@@ -107,7 +101,7 @@ namespace Runtime
 			byte[] pixels = new byte[stride * area.Height];
 			lock (XLock)
 			{
-				IntPtr imagePtr = XGetImage(Display, root, area.X, area.Y, (uint)area.Width, (uint)area.Height, new UIntPtr(ulong.MaxValue), ZPixmap);
+				IntPtr imagePtr = XGetImage(Display, Root, area.X, area.Y, (uint)area.Width, (uint)area.Height, new UIntPtr(ulong.MaxValue), ZPixmap);
 				if (imagePtr == IntPtr.Zero)
 					throw new InvalidOperationException("XGetImage failed");
 				XImage image = Marshal.PtrToStructure<XImage>(imagePtr);

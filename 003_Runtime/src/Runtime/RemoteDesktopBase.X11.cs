@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using ZENSATIA.Ubiquity.Network;
 using System.Runtime.InteropServices;
 
@@ -74,12 +73,17 @@ namespace Runtime
 		/// <summary>The connection to the X display of DISPLAY; zero when it cannot be opened.</summary>
 		protected static readonly IntPtr Display;
 
+		/// <summary>The display's root window, which capture, pointer queries and grabs use.</summary>
+		protected static readonly IntPtr Root;
+
 		static RemoteDesktopBase()
 		{
 			NativeLibrary.SetDllImportResolver(typeof(RemoteDesktopBase).Assembly, (name, assembly, path) =>
 				X11Libraries.TryGetValue(name, out string soname) && NativeLibrary.TryLoad(soname, out IntPtr handle) ? handle : IntPtr.Zero);
 			XInitThreads();
 			Display = XOpenDisplay(null);
+			if (Display != IntPtr.Zero)
+				Root = XDefaultRootWindow(Display);
 		}
 
 		/// <summary>
@@ -101,11 +105,10 @@ namespace Runtime
 
 		private static void Grab(bool grab)
 		{
-			IntPtr root = XDefaultRootWindow(Display);
 			if (grab)
 			{
-				XGrabPointer(Display, root, false, PointerEvents, GrabModeAsync, GrabModeAsync, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
-				XGrabKeyboard(Display, root, false, GrabModeAsync, GrabModeAsync, IntPtr.Zero);
+				XGrabPointer(Display, Root, false, PointerEvents, GrabModeAsync, GrabModeAsync, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
+				XGrabKeyboard(Display, Root, false, GrabModeAsync, GrabModeAsync, IntPtr.Zero);
 			}
 			else
 			{
