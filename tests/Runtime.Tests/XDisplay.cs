@@ -33,7 +33,8 @@ namespace Runtime.Tests
         public XDisplay(int width = 640, int height = 480)
         {
             Name = ":" + Interlocked.Increment(ref nextNumber);
-            File.Delete("/tmp/.X11-unix/X" + Name.Substring(1));
+            if (Directory.Exists("/tmp/.X11-unix"))
+                File.Delete("/tmp/.X11-unix/X" + Name.Substring(1));
             xvfb = Process.Start(new ProcessStartInfo("Xvfb", Name + " -noreset -screen 0 " + width + "x" + height + "x24") { UseShellExecute = false, RedirectStandardError = true });
             for (int i = 0; i < 100 && display == IntPtr.Zero; i++)
             {
