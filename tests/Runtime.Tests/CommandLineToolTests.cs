@@ -51,8 +51,8 @@ namespace Runtime.Tests
         [Fact]
         public void AnonymousIDIsIdCommaPassword()
         {
-            using (new StandIn("--connected", "--id", "424242", "--password", "1234"))
-                Assert.Equal((0, "424242,1234"), Run("--getAnonymousID"));
+            using (new StandIn("--connected", "--id", "424242", "--password", "0123"))
+                Assert.Equal((0, "424242,0123"), Run("--getAnonymousID"));
         }
 
         [Fact]

@@ -1,6 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Net.Sockets;
+using System.Threading;
 using Runtime;
 using Xunit;
 using ZENSATIA.Ubiquity.Network;
@@ -39,6 +42,18 @@ namespace Runtime.Tests
         [StructField(6)] public ArrayList Items;
     }
 
+    [ProtocolStruct]
+    internal struct Blob
+    {
+        [StructField(0)] public byte[] Data;
+    }
+
+    [ProtocolStruct]
+    internal struct BlobList
+    {
+        [StructField(0)] public ArrayList Items;
+    }
+
     public class ProtocolTests
     {
         static readonly DateTime When = new DateTime(2026, 3, 7, 10, 20, 30);
@@ -74,6 +89,15 @@ namespace Runtime.Tests
             Assert.Equal(Protocol.UnsetDate, got.ToDate);
         }
 
+        [Fact]
+        public void IPCProtocolStopsAtTheEndOfAListWithNegativeByteLengths()
+        {
+            // A count of a million records, but data for one: a byte array of length -5.
+            byte[] bin = { 6, 0x40, 0x42, 0x0F, 0, 3, 0xFB, 0xFF, 0xFF, 0xFF };
+            var got = IPCProtocol.ReadPayload<BlobList, Blob>(bin);
+            Assert.Null(((Blob)Assert.Single(got.Items)).Data);
+        }
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
@@ -96,11 +120,49 @@ namespace Runtime.Tests
         }
 
         [Fact]
+        public void Payload2WritesANullListAsAnEmptyOne()
+        {
+            var got = Payload2.Read<Sample>(Payload2.Write(new Sample { Name = "n", Items = null }, false));
+            Assert.Equal("n", got.Name);
+            Assert.Empty(got.Items);
+        }
+
+        [Fact]
         public void Payload2WritesFieldsInIndexOrder()
         {
             byte[] bin = Payload2.Write(new Sample { Name = "a", Count = 3, Items = new List<Item>() }, false);
             // Compression flag, then Name (string tag 2, byte length 2, "a"), then Count (int tag 1).
             Assert.Equal(new byte[] { 0, 2, 2, 0, 0, 0, (byte)'a', 0, 1, 3, 0, 0, 0 }, bin[..13]);
+        }
+
+        [Fact]
+        public void AConnectionLostInThePayloadEndsThePeerWithDisconnect()
+        {
+            var peer = new IPCPeer { PipeName = "\\ipc-peer-test" };
+            string path = peer.UnixSocketName;
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.Delete(path);
+            using (var listener = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.Unspecified))
+            {
+                listener.Bind(new UnixDomainSocketEndPoint(path));
+                listener.Listen(1);
+                var disconnected = new ManualResetEventSlim();
+                peer.OnDisconnect += disconnected.Set;
+                peer.Connect();
+                using (Socket service = listener.Accept())
+                {
+                    var msg = new IPCMessage { payload = new byte[100] };
+                    msg.header.payloadSize = 100;
+                    service.Send(IPCProtocol.GetRawMessage(msg), 0, IPCProtocol.MessageHeaderSize + 10, SocketFlags.None);
+                    // The service goes away with the peer's message unread, so the peer's read fails.
+                    peer.SendMessage(IPCMessageType.SelectDisplay, null);
+                    Thread.Sleep(200);
+                }
+                Assert.True(disconnected.Wait(5000));
+                Assert.False(peer.Connected);
+            }
+            peer.Dispose();
+            File.Delete(path);
         }
 
         [Fact]

@@ -149,7 +149,15 @@ namespace Runtime
 						// 18864).
 						while (size < m.header.payloadSize) {
 							readed = Math.Min (m.header.payloadSize - size, BUFFER_SIZE);
-							readed = stream.Read (buff, 0, readed);
+							try {
+								readed = stream.Read (buff, 0, readed);
+							} catch (Exception e) {
+								// A stream closed by Dispose or failing mid-payload ends the loop like
+								// a failed header read.
+								Logger.Error ("Error reading data from pipe");
+								Logger.Error (e);
+								readed = 0;
+							}
 	                        if (readed == 0)    //when the pipe client is closed the API assumes an empty message
 	                        {
 	                            closed = true;

@@ -90,6 +90,8 @@ namespace Runtime
             try
             {
                 int offset = startoffset;
+                // Every bound is the end of the payload, not of the buffer, which may be longer.
+                int end = startoffset + payloadSize;
                 int iterations = 0;
                 object obj;
                 ArrayList currentList = null;
@@ -104,7 +106,7 @@ namespace Runtime
                     {
                         // Stops adding list items once the input is used up, even if fewer items
                         // arrived than the count announced.
-                        if (offset > bin.Length - 1)
+                        if (offset > end - 1)
                             break;
                         obj = Activator.CreateInstance<V>();
                         currentList.Add(obj);
@@ -114,7 +116,7 @@ namespace Runtime
                         Type ft = fi.FieldType;
                         // Fields beyond the end of the data keep their defaults, except DateTime,
                         // which is set to Protocol.UnsetDate.
-                        if ((offset) > (bin.Length - 1))
+                        if ((offset) > (end - 1))
                         {
                             if (ft == typeof(DateTime))
                                 fi.SetValue(obj, Protocol.UnsetDate);
@@ -129,7 +131,7 @@ namespace Runtime
                             iterations = BitConverter.ToInt32(bin, offset + 1);
                             // The capacity is capped by the bytes left, so a huge or negative
                             // count cannot force a large allocation.
-                            currentList = new ArrayList(Math.Min(iterations, Math.Max(0, bin.Length - offset)));
+                            currentList = new ArrayList(Math.Min(iterations, Math.Max(0, end - offset)));
                             fi.SetValue(obj, currentList);
                             offset += 5;
                         }
@@ -168,9 +170,8 @@ namespace Runtime
                             int len = BitConverter.ToInt32(bin, offset + 1);
                             // len counts UTF-16 characters of 2 bytes each. Example: 10 bytes left
                             // after the 5-byte prefix allow at most len 5.
-                            if (len > (bin.Length - offset - 5) / 2)
+                            if (len > (end - offset - 5) / 2)
                                 throw new ArgumentOutOfRangeException("bin");
-                            // payloadSize is never consulted. Every bound here is bin.Length.
                             string s = len == 0 ? string.Empty : Encoding.Unicode.GetString(bin, offset + 5, len * 2);
                             fi.SetValue(obj, s);
                             offset += 5 + len * 2;
@@ -182,14 +183,14 @@ namespace Runtime
                             byte[] x = null;
                             if (len > 0)
                             {
-                                if (len > bin.Length - offset - 5)
+                                if (len > end - offset - 5)
                                     throw new ArgumentOutOfRangeException("bin");
                                 x = new byte[len];
                                 Buffer.BlockCopy(bin, offset + 5, x, 0, len);
                             }
                             fi.SetValue(obj, x);
-                            // A negative len also moves offset backward here.
-                            offset += 5 + len;
+                            // A negative len carries no data, so only the prefix is skipped.
+                            offset += 5 + Math.Max(len, 0);
                         }
                         else
                         {

@@ -30,7 +30,7 @@ namespace Runtime
 
         private AutoResetEvent anonymousInfoReady = new AutoResetEvent(false);
         private int lastAnonymousIDResult;
-        private int lastAnonymousPasswordResult;
+        private string lastAnonymousPasswordResult;
 
         private AutoResetEvent supervisorCountResultReady = new AutoResetEvent(false);
         private int lastSupervisorCountResult;
@@ -367,11 +367,11 @@ namespace Runtime
                     break;
                 case RuntimeHostMessage.AnonymousChanged:
                     RMAnonymousChanged data = (RMAnonymousChanged)par;
-                    // Parsing throws FormatException if the runtime sends a non-numeric ID or
-                    // password. The exception surfaces on the runtime's callback thread, not in
-                    // the waiting call.
+                    // Parsing throws FormatException if the runtime sends a non-numeric ID. The
+                    // exception surfaces on the runtime's callback thread, not in the waiting call.
+                    // The password is kept as sent, so its leading zeros stay.
                     lastAnonymousIDResult = data.Anonymous ? int.Parse(data.ID) : 0;
-                    lastAnonymousPasswordResult = data.Anonymous ? int.Parse(data.Password) : 0; 
+                    lastAnonymousPasswordResult = data.Anonymous ? data.Password : "0";
                     this.anonymousInfoReady.Set();
                     break;
                 case RuntimeHostMessage.SupervisorsList:
@@ -478,8 +478,8 @@ namespace Runtime
         #region IDisposable Support
 
         /// <summary>
-        /// Standard dispose pattern. The host is disposed only once, and only on an explicit
-        /// Dispose call.
+        /// Standard dispose pattern. The host and the wait handles are disposed only once, and only
+        /// on an explicit Dispose call.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
@@ -488,6 +488,13 @@ namespace Runtime
                 if (disposing)
                 {
                     runtimeHost.Dispose();
+                    isResultReady.Dispose();
+                    serverConnectionResultReady.Dispose();
+                    anonymousInfoReady.Dispose();
+                    supervisorCountResultReady.Dispose();
+                    canRequestAssistanceResultReady.Dispose();
+                    requireInfoForAssistanceRequestResultReady.Dispose();
+                    requestAssistanceStatusResultReady.Dispose();
                 }
                 disposedValue = true;
             }

@@ -22,20 +22,24 @@ namespace ZENSATIA.Common
         {
             int size = Marshal.SizeOf(typeof(T));
             IntPtr ptr = Marshal.AllocHGlobal(size);
+            try
+            {
+                // Copy the array to unmanaged memory.
+                Marshal.Copy(data, 0, ptr, size);
 
-            // Copy the array to unmanaged memory.
-            Marshal.Copy(data, 0, ptr, size);
+                // Call Marshal.PtrToStructure, which will create a
+                // new instance of the First structure, and copy
+                // the data from unmanaged memory to that structure.
+                T thisMessage =
+                    (T)Marshal.PtrToStructure(ptr, typeof(T));
 
-            // Call Marshal.PtrToStructure, which will create a
-            // new instance of the First structure, and copy
-            // the data from unmanaged memory to that structure.
-            T thisMessage =
-                (T)Marshal.PtrToStructure(ptr, typeof(T));
-
-            // Free the unmanaged memory.
-            Marshal.FreeHGlobal(ptr);
-
-            return thisMessage;
+                return thisMessage;
+            }
+            finally
+            {
+                // Free the unmanaged memory, also when the array is too short.
+                Marshal.FreeHGlobal(ptr);
+            }
         }
 
         /// <summary>
@@ -49,20 +53,24 @@ namespace ZENSATIA.Common
         {
             int size = Marshal.SizeOf(typeof(T));
             IntPtr ptr = Marshal.AllocHGlobal(size);
+            try
+            {
+                // Copy the array to unmanaged memory.
+                Marshal.Copy(data, off, ptr, size);
 
-            // Copy the array to unmanaged memory.
-            Marshal.Copy(data, off, ptr, size);
+                // Call Marshal.PtrToStructure, which will create a
+                // new instance of the First structure, and copy
+                // the data from unmanaged memory to that structure.
+                T thisMessage =
+                    (T)Marshal.PtrToStructure(ptr, typeof(T));
 
-            // Call Marshal.PtrToStructure, which will create a
-            // new instance of the First structure, and copy
-            // the data from unmanaged memory to that structure.
-            T thisMessage =
-                (T)Marshal.PtrToStructure(ptr, typeof(T));
-
-            // Free the unmanaged memory.
-            Marshal.FreeHGlobal(ptr);
-
-            return thisMessage;
+                return thisMessage;
+            }
+            finally
+            {
+                // Free the unmanaged memory, also when the array is too short.
+                Marshal.FreeHGlobal(ptr);
+            }
         }
 
         /// <summary>

@@ -404,7 +404,8 @@ namespace ZENSATIA.Ubiquity.Network
 
             private static byte[] WritePayloadRecursive(object obj, Type type, bool firstRecursion)
             {
-                if (obj == null && type != typeof(string) && type != typeof(byte[]))
+                // A null list is written as an empty one, as its reader expects a list there.
+                if (obj == null && type != typeof(string) && type != typeof(byte[]) && !IsList(type))
                 {
                     return null;
                 }
@@ -454,7 +455,7 @@ namespace ZENSATIA.Ubiquity.Network
                 }
                 if (IsList(type))
                 {
-                    IList list = (IList)obj;
+                    IList list = (IList)(obj ?? Activator.CreateInstance(type));
                     List<byte[]> list2 = new List<byte[]>();
                     object value;
                     foreach (object item in list)
@@ -590,6 +591,8 @@ namespace ZENSATIA.Ubiquity.Network
                 }
                 catch
                 {
+                    // The payload is sent uncompressed, with its flag byte, when compression fails.
+                    Compress(ref data, false);
                 }
             }
             else
