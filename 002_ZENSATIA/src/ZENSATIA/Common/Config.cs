@@ -144,7 +144,10 @@ namespace ZENSATIA.Common
         //
         public bool ParamExists(string Name)
         {
-            return Params.ContainsKey(Name);
+            lock (ParamsLock)
+            {
+                return Params.ContainsKey(Name);
+            }
         }
         
         /// <summary>
@@ -247,9 +250,9 @@ namespace ZENSATIA.Common
         }
 
         /// <summary>
-        /// Loads all values from XML file
+        /// Loads all values from XML file. Returns false when the file could not be read or parsed.
         /// </summary>
-        public void Load()
+        public bool Load()
         {
             try
             {
@@ -257,7 +260,7 @@ namespace ZENSATIA.Common
                 // because it clears Params before calling this.
                 if (File.Exists(Path) == false)
                 {
-                    return;
+                    return true;
                 }
 
                 XmlDocument xml = LoadXmlWithRetry();
@@ -273,11 +276,13 @@ namespace ZENSATIA.Common
                 }
                 LoadRoutingEntries(xml);
                 LoadDNatRules(xml);
+                return true;
             }
             catch (Exception ex)
             {
                 Logger.Error("An error occured while loading the config");
                 Logger.Error(ex);
+                return false;
             }
         }
 
@@ -747,12 +752,20 @@ namespace ZENSATIA.Common
         private void OnWatcherChanged(object sender, FileSystemEventArgs e)
         {
             // Params are cleared so that keys deleted from the file disappear, because Load only
-            // adds and overwrites. If the load fails, Params stays empty.
+            // adds and overwrites. If the load fails, the previous params are put back.
+            Dictionary<string, string> previous;
             lock (ParamsLock)
             {
+                previous = new Dictionary<string, string>(this.Params);
                 this.Params.Clear();
             }
-            this.Load();
+            if (!this.Load())
+            {
+                lock (ParamsLock)
+                {
+                    this.Params = previous;
+                }
+            }
             // Log verbosity is reapplied from the reloaded params, defaulting to Info.
             string loglevel = this.GetParam("LogLevel", "Info");
             Logger.SetLogVerbosityLevel(loglevel);

@@ -48,6 +48,7 @@ namespace ZENSATIA.Common
 					// Any parse failure yields 0.0.1, which is not cached, so each call parses
 					// again. It compares lower than any real version, so the older-Mono
 					// workarounds apply.
+					isVersionCached = false;
 					return new Version(0,0,1);
 				}
 			}

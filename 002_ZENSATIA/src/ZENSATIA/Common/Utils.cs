@@ -611,8 +611,10 @@ namespace ZENSATIA.Common
         /// <returns>The SHA1 hash value of the buffer (required).</returns>
         public static byte[] CalculateSHA1(byte[] data)
         {
-            SHA1CryptoServiceProvider sha = new SHA1CryptoServiceProvider();
-            return sha.ComputeHash(data);
+            using (SHA1CryptoServiceProvider sha = new SHA1CryptoServiceProvider())
+            {
+                return sha.ComputeHash(data);
+            }
         }
 
         /// <summary>

@@ -21,6 +21,8 @@ namespace ZENSATIA.Network
         private int sendQueueSize = 0;
         private Queue<byte[]> sendQueue;
         private Queue<object> receiveQueue;
+        // receiveQueue is swapped by the dispatch thread, so it cannot be its own lock.
+        private readonly object receiveQueueLock = new object();
         private DispatchSession CurrentDispatchSession;
 
         #endregion
@@ -79,7 +81,7 @@ namespace ZENSATIA.Network
                 Queue<object> messageQueue;
                 // Swaps the queue under the lock so messages are dispatched without holding it,
                 // and receivers can keep enqueueing meanwhile.
-                lock (receiveQueue)
+                lock (receiveQueueLock)
                 {
                     messageQueue = receiveQueue;
                     receiveQueue = new Queue<object>();
@@ -211,7 +213,7 @@ namespace ZENSATIA.Network
 
         protected void EnqueueDispatchMessage(object message)
         {
-            lock (receiveQueue)
+            lock (receiveQueueLock)
                 receiveQueue.Enqueue(message);
             // Messages received before dispatch opens stay queued until the first signal.
             if (CurrentDispatchSession != null)
@@ -263,7 +265,8 @@ namespace ZENSATIA.Network
                 // Queued unsent packets are discarded on close, and the threshold warning is
                 // re-armed.
                 sendQueue.Clear();
-                receiveQueue.Clear();
+                lock (receiveQueueLock)
+                    receiveQueue.Clear();
                 sendPacketsThresholdReached = false;
                 base.Close();
             }

@@ -69,13 +69,13 @@ namespace ZENSATIA.Network
         // Appends the data written in reading buffer to the received string in case of read success
         private void SocketReadCallback(System.IAsyncResult ar)
         {
-            // A late callback for a read that ReadLine has already given up on is ignored.
+            // socketReading is set before each read starts; a read that outlived ReadLine's wait
+            // stays pending, and its data is still appended here for the next ReadLine.
             if (!socketReading)
                 return;
             try
             {
                 int len = socket.EndReceive(ar);
-                socketReading = false;
                 if (len == 0) // 0 message means that peer is disconnected
                 {
                     hasDisconnected = true;
@@ -90,6 +90,8 @@ namespace ZENSATIA.Network
             }
             finally
             {
+                // Cleared only once bRead has been used, so the next read cannot overwrite it.
+                socketReading = false;
                 readSync.Set();
             }
         }
@@ -130,11 +132,16 @@ namespace ZENSATIA.Network
                 if (System.Environment.TickCount - t0 > 10000)
                     return null;
 
-                System.IAsyncResult r = socket.BeginReceive(bRead, 0, bRead.Length,
+                // The flag is set first, as the callback may run before BeginReceive returns. A read
+                // still pending from an earlier wait is not started again.
+                if (!socketReading)
+                {
+                    socketReading = true;
+                    socket.BeginReceive(bRead, 0, bRead.Length,
                                             SocketFlags.None,
                                             new System.AsyncCallback(SocketReadCallback),
                                             null);
-                socketReading = true;
+                }
                 // Each read waits at most 2.5 seconds; on timeout the method returns null rather
                 // than throwing.
                 bool done = readSync.WaitOne(2500, false);
@@ -145,11 +152,6 @@ namespace ZENSATIA.Network
                 readSync.Reset();
                 if (!done)
                 {
-                    if (socketReading)
-                    {
-                        socketReading = false;
-                        socket.EndReceive(r);
-                    }
                     return null;
                 }
 

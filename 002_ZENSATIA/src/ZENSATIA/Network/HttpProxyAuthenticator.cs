@@ -244,9 +244,11 @@ namespace ZENSATIA.Network
 			string a1 = options.UserName + ":" + realm + ":" + options.Password;
 			string h1 = GetMd5Hash (a1);
 
-			if (algorithm != null && algorithm == "md5-sess") {
-				// md5-sess rehashes HA1 with the server nonce and this request's random cnonce.
+			if (algorithm != null && string.Equals (algorithm, "md5-sess", StringComparison.OrdinalIgnoreCase)) {
+				// md5-sess rehashes HA1 with the server nonce and this request's random cnonce, and
+				// the response names the algorithm so that the proxy does the same.
 				h1 = GetMd5Hash (h1+":"+nonce+":"+cnonce);
+				opaque += ", algorithm=" + algorithm;
 			}
 
 			string uri = options.TargetUrl + ":" + options.TargetPort;

@@ -1176,9 +1176,9 @@ namespace ZENSATIA.Ubiquity.Network
 	[StructLayout(LayoutKind.Sequential)]
 		internal struct sockaddr_in {
 			/// <summary>
-			/// AddressFamily is an int-based enum, so this field takes 4 bytes.
+			/// Two bytes, as in the native layout; the value is an AddressFamily.
 			/// </summary>
-			public AddressFamily sin_family;
+			public ushort sin_family;
 			public ushort sin_port;
 			public uint sin_addr;
 			public ulong sin_zero;
