@@ -42,7 +42,7 @@ namespace Runtime
             {
                 // The interval moves by one per check, so climbing from 20 to 800 takes at least
                 // 780 checks, each 1000 ticks apart or more.
-                if (ScreenRefreshInterval <= MaxScreenRefreshInterval) ScreenRefreshInterval++;
+                if (ScreenRefreshInterval < MaxScreenRefreshInterval) ScreenRefreshInterval++;
             }
             else
             {

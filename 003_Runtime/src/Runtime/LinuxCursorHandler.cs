@@ -120,13 +120,13 @@ namespace Runtime
 				{
 					XFixesCursorImage32 cursorImage = 
 						(XFixesCursorImage32)Marshal.PtrToStructure( tc, typeof(XFixesCursorImage32) );
-					// A cursor with no name gives null here rather than an empty string.
+					// A cursor with no name gives null here; it is returned as an empty string.
 					name = Marshal.PtrToStringAnsi(cursorImage.name);
 				}
 				// The image is allocated by Xlib and must be released with XFree after the name is
 				// copied.
 				XFree( tc );
-				return name;
+				return name ?? string.Empty;
         	}
         }
 

@@ -86,14 +86,15 @@ namespace Runtime
 		}
 
 		/// <summary>
-		/// Ignores state and reads the static field under the lock instead.
+		/// Ignores state and reads the static field under the lock instead; it is null when Main
+		/// returned before creating the remote desktop.
 		/// </summary>
 		static void QuitCallback(object state, bool timedOut)
 		{
 			Logger.Info("Received Quit event");
 			lock (lockObject)
 			{
-				remoteDesktop.StopLoop();
+				remoteDesktop?.StopLoop();
 			}
 		}
 

@@ -142,8 +142,11 @@ namespace ZENSATIA.Ubiquity.Network
             }
             else
             {
-                // Normal unencrypted network message
-    		    if( ProcessReceivedMessage(Payload))
+                // Normal unencrypted network message: only the received bytes, copied because the
+                // buffer is reused by the next receive
+                byte[] message = new byte[Length];
+                Buffer.BlockCopy( Payload, Offset, message, 0, Length);
+    		    if( ProcessReceivedMessage(message))
                 {
     				/// Wait for next data
     				Receive();

@@ -196,12 +196,12 @@ namespace ZENSATIA.Ubiquity.Network
                             Disconnect();
                             return false;
                         }
-                        if (receiveMessage.header.payloadSize > 0)
+                        if (receiveMessage.header.payloadSize != 0)
                         {
                             // Out of connected station protocol limits -> Disconnect
-                            if (receiveMessage.header.payloadSize > Protocol.MaxMessagePayload)
+                            if (receiveMessage.header.payloadSize < 0 || receiveMessage.header.payloadSize > Protocol.MaxMessagePayload)
                             {
-                                Logger.Error( "PayloadSize greater than MaxMessagePayload, connection info: " + ToString());
+                                Logger.Error( "PayloadSize negative or greater than MaxMessagePayload, connection info: " + ToString());
                                 Disconnect();
                                 return false;
                             }
@@ -271,6 +271,14 @@ namespace ZENSATIA.Ubiquity.Network
                             if (EncryptedReceiveMessageRead == 2)
                             {
                                 CurrentEncryptedLen = BitConverter.ToUInt16(EncryptedRawMessage, 0);
+                                // A frame longer than the receive buffer is out of protocol limits -> Disconnect
+                                if (CurrentEncryptedLen + 2 > EncryptedRawMessage.Length)
+                                {
+                                    Logger.Error("Encrypted frame greater than the receive buffer, connection info: " + ToString());
+                                    EncryptedReceiveMessageRead = 0;
+                                    Disconnect();
+                                    return;
+                                }
                             }
                         }
                         if (EncryptedReceiveMessageRead < CurrentEncryptedLen + 2)
