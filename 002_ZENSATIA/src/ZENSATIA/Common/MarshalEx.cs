@@ -20,26 +20,7 @@ namespace ZENSATIA.Common
         /// <returns>Message T</returns>
         public static T DeserializeMsg<T>(byte[] data) where T : struct
         {
-            int size = Marshal.SizeOf(typeof(T));
-            IntPtr ptr = Marshal.AllocHGlobal(size);
-            try
-            {
-                // Copy the array to unmanaged memory.
-                Marshal.Copy(data, 0, ptr, size);
-
-                // Call Marshal.PtrToStructure, which will create a
-                // new instance of the First structure, and copy
-                // the data from unmanaged memory to that structure.
-                T thisMessage =
-                    (T)Marshal.PtrToStructure(ptr, typeof(T));
-
-                return thisMessage;
-            }
-            finally
-            {
-                // Free the unmanaged memory, also when the array is too short.
-                Marshal.FreeHGlobal(ptr);
-            }
+            return DeserializeMsg<T>(data, 0);
         }
 
         /// <summary>
