@@ -69,10 +69,8 @@ namespace ZENSATIA.Network
         // Appends the data written in reading buffer to the received string in case of read success
         private void SocketReadCallback(System.IAsyncResult ar)
         {
-            // socketReading is set before each read starts; a read that outlived ReadLine's wait
-            // stays pending, and its data is still appended here for the next ReadLine.
-            if (!socketReading)
-                return;
+            // A read that outlived ReadLine's wait stays pending, and its data is still appended
+            // here for the next ReadLine.
             try
             {
                 int len = socket.EndReceive(ar);
