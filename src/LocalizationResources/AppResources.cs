@@ -39,8 +39,7 @@ namespace LocalizationResources {
                     // The base name must equal the namespace plus the name of the embedded
                     // resource set; renaming the namespace or the .resx without rebuilding makes
                     // every lookup throw MissingManifestResourceException.
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("LocalizationResources.AppResources", typeof(AppResources).Assembly);
-                    resourceMan = temp;
+                    resourceMan = new global::System.Resources.ResourceManager("LocalizationResources.AppResources", typeof(AppResources).Assembly);
                 }
                 return resourceMan;
             }
@@ -278,12 +277,10 @@ namespace LocalizationResources {
         /// </summary>
         public static System.Drawing.Bitmap UbiquityBanner {
             get {
-                // GetObject returns null for a missing key, and the cast below passes null
-                // through, so callers get null rather than an exception.
-                object obj = ResourceManager.GetObject("UbiquityBanner", resourceCulture);
-                // An entry with this key whose stored type is not Bitmap makes the cast throw
-                // InvalidCastException.
-                return ((System.Drawing.Bitmap)(obj));
+                // GetObject returns null for a missing key, and the cast passes null through, so
+                // callers get null rather than an exception. An entry with this key whose stored
+                // type is not Bitmap makes the cast throw InvalidCastException.
+                return (System.Drawing.Bitmap)ResourceManager.GetObject("UbiquityBanner", resourceCulture);
             }
         }
         
@@ -293,8 +290,7 @@ namespace LocalizationResources {
         /// </summary>
         public static System.Drawing.Icon UbiquityIcon {
             get {
-                object obj = ResourceManager.GetObject("UbiquityIcon", resourceCulture);
-                return ((System.Drawing.Icon)(obj));
+                return (System.Drawing.Icon)ResourceManager.GetObject("UbiquityIcon", resourceCulture);
             }
         }
     }
