@@ -16,138 +16,128 @@ namespace ZENSATIA.Ubiquity.Network
         {
             private static void UnSerialize(byte[] data, ref int offset, int count, out string value)
             {
-                string result = string.Empty;
+                value = string.Empty;
                 if (offset < count)
                 {
                     offset++;
-                    int num = BitConverter.ToInt32(data, offset);
+                    int length = BitConverter.ToInt32(data, offset);
                     offset += 4;
-                    if (num > 0)
+                    if (length > 0)
                     {
-                        CheckLength(data, offset, num);
-                        result = Encoding.Unicode.GetString(data, offset, num);
-                        offset += num;
+                        CheckLength(data, offset, length);
+                        value = Encoding.Unicode.GetString(data, offset, length);
+                        offset += length;
                     }
                 }
-                value = result;
             }
 
             private static void UnSerialize(byte[] data, ref int offset, int count, out short value)
             {
-                short num = 0;
+                value = 0;
                 if (offset < count)
                 {
                     offset++;
-                    num = BitConverter.ToInt16(data, offset);
+                    value = BitConverter.ToInt16(data, offset);
                     offset += 2;
                 }
-                value = num;
             }
 
             private static void UnSerialize(byte[] data, ref int offset, int count, out ushort value)
             {
-                ushort num = 0;
+                value = 0;
                 if (offset < count)
                 {
                     offset++;
-                    num = BitConverter.ToUInt16(data, offset);
+                    value = BitConverter.ToUInt16(data, offset);
                     offset += 2;
                 }
-                value = num;
             }
 
             private static void UnSerialize(byte[] data, ref int offset, int count, out int value)
             {
-                int num = 0;
+                value = 0;
                 if (offset < count)
                 {
                     offset++;
-                    num = BitConverter.ToInt32(data, offset);
+                    value = BitConverter.ToInt32(data, offset);
                     offset += 4;
                 }
-                value = num;
             }
 
             private static void UnSerialize(byte[] data, ref int offset, int count, out byte[] value)
             {
-                byte[] result = null;
+                value = null;
                 if (offset < count)
                 {
                     offset++;
-                    int num = BitConverter.ToInt32(data, offset);
+                    int length = BitConverter.ToInt32(data, offset);
                     offset += 4;
-                    CheckLength(data, offset, num);
-                    if (num > 0)
+                    CheckLength(data, offset, length);
+                    if (length > 0)
                     {
-                        result = new byte[num];
-                        Buffer.BlockCopy(data, offset, result, 0, num);
+                        value = new byte[length];
+                        Buffer.BlockCopy(data, offset, value, 0, length);
                     }
-                    offset += num;
+                    offset += length;
                 }
-                value = result;
             }
 
             private static void UnSerialize(byte[] data, ref int offset, int count, out long value)
             {
-                long num = 0L;
+                value = 0L;
                 if (offset < count)
                 {
                     offset++;
-                    num = BitConverter.ToInt64(data, offset);
+                    value = BitConverter.ToInt64(data, offset);
                     offset += 8;
                 }
-                value = num;
             }
 
             private static void UnSerialize(byte[] data, ref int offset, int count, out ulong value)
             {
-                ulong num = 0uL;
+                value = 0uL;
                 if (offset < count)
                 {
                     offset++;
-                    num = BitConverter.ToUInt64(data, offset);
+                    value = BitConverter.ToUInt64(data, offset);
                     offset += 8;
                 }
-                value = num;
             }
 
             private static void UnSerialize(byte[] data, ref int offset, int count, out bool value)
             {
-                bool flag = false;
+                value = false;
                 if (offset < count)
                 {
                     offset++;
-                    flag = BitConverter.ToBoolean(data, offset);
+                    value = BitConverter.ToBoolean(data, offset);
                     offset++;
                 }
-                value = flag;
             }
 
             private static void UnSerialize(byte[] data, ref int offset, int count, out MyDateTimeOffset value)
             {
-                MyDateTimeOffset result = new MyDateTimeOffset();
+                value = new MyDateTimeOffset();
                 if (offset < count)
                 {
                     offset++;
                     long ticks = BitConverter.ToInt64(data, offset);
                     offset += 8;
-                    long ticks2 = BitConverter.ToInt64(data, offset);
+                    long offsetTicks = BitConverter.ToInt64(data, offset);
                     offset += 8;
-                    result = new MyDateTimeOffset(new DateTime(ticks), new TimeSpan(ticks2));
+                    value = new MyDateTimeOffset(new DateTime(ticks), new TimeSpan(offsetTicks));
                 }
-                value = result;
             }
 
             private static void UnSerialize(byte[] data, ref int offset, int count, out uint value)
             {
-                uint num = 0u;
+                value = 0u;
                 if (offset < count)
                 {
                     offset++;
-                    num = BitConverter.ToUInt32(data, offset);
+                    value = BitConverter.ToUInt32(data, offset);
                     offset += 4;
                 }
-                value = num;
             }
 
             private static void CheckLength(byte[] data, int offset, int length)
@@ -172,95 +162,92 @@ namespace ZENSATIA.Ubiquity.Network
                 }
                 if (type == typeof(ushort))
                 {
-                    UnSerialize(data, ref offset, count, out ushort value2);
-                    return value2;
+                    UnSerialize(data, ref offset, count, out ushort value);
+                    return value;
                 }
                 if (type == typeof(int) || type.IsEnum)
                 {
-                    UnSerialize(data, ref offset, count, out int value3);
-                    return value3;
+                    UnSerialize(data, ref offset, count, out int value);
+                    return value;
                 }
                 if (type == typeof(uint))
                 {
-                    UnSerialize(data, ref offset, count, out uint value4);
-                    return value4;
+                    UnSerialize(data, ref offset, count, out uint value);
+                    return value;
                 }
                 if (type == typeof(string))
                 {
-                    string value5 = string.Empty;
-                    UnSerialize(data, ref offset, count, out value5);
-                    return value5;
+                    UnSerialize(data, ref offset, count, out string value);
+                    return value;
                 }
                 if (type == typeof(bool))
                 {
-                    UnSerialize(data, ref offset, count, out bool value6);
-                    return value6;
+                    UnSerialize(data, ref offset, count, out bool value);
+                    return value;
                 }
                 if (type == typeof(DateTime))
                 {
-                    UnSerialize(data, ref offset, count, out DateTime value7);
-                    return value7;
+                    UnSerialize(data, ref offset, count, out DateTime value);
+                    return value;
                 }
                 if (type == typeof(MyDateTimeOffset))
                 {
-                    UnSerialize(data, ref offset, count, out MyDateTimeOffset value8);
-                    return value8;
+                    UnSerialize(data, ref offset, count, out MyDateTimeOffset value);
+                    return value;
                 }
                 if (type == typeof(long))
                 {
-                    UnSerialize(data, ref offset, count, out long value9);
-                    return value9;
+                    UnSerialize(data, ref offset, count, out long value);
+                    return value;
                 }
                 if (type == typeof(ulong))
                 {
-                    UnSerialize(data, ref offset, count, out ulong value10);
-                    return value10;
+                    UnSerialize(data, ref offset, count, out ulong value);
+                    return value;
                 }
                 if (type == typeof(byte[]))
                 {
-                    byte[] value11 = new byte[0];
-                    UnSerialize(data, ref offset, count, out value11);
-                    return value11;
+                    UnSerialize(data, ref offset, count, out byte[] value);
+                    return value;
                 }
                 if (IsList(type))
                 {
-                    object value12 = Activator.CreateInstance(type);
-                    IList iList = (IList)value12;
+                    IList list = (IList)Activator.CreateInstance(type);
                     if (offset < count)
                     {
                         offset++;
-                        int num = BitConverter.ToInt32(data, offset);
+                        int itemCount = BitConverter.ToInt32(data, offset);
                         offset += 4;
-                        CheckLength(data, offset, num);
-                        for (int i = 0; i < num; i++)
+                        CheckLength(data, offset, itemCount);
+                        for (int i = 0; i < itemCount; i++)
                         {
-                            iList.Add(ReadPayloadRecursive(data, ref offset, count, type.GetGenericArguments()[0]));
+                            list.Add(ReadPayloadRecursive(data, ref offset, count, type.GetGenericArguments()[0]));
                         }
                     }
-                    return iList;
+                    return list;
                 }
                 if (IsStruct(type))
                 {
                     object obj = Activator.CreateInstance(type);
-                    int num2 = 0;
+                    int size = 0;
                     if (firstRecursion)
                     {
-                        num2 = count;
+                        size = count;
                     }
                     else if (offset < count)
                     {
                         offset++;
-                        num2 = BitConverter.ToInt32(data, offset);
+                        size = BitConverter.ToInt32(data, offset);
                         offset += 4;
                     }
                     int startOffset = offset;
                     foreach (FieldInfo fieldInfo in ProtocolFieldCache.GetFields(type))
                     {
-                        fieldInfo.SetValue(obj, ReadPayloadRecursive(data, ref offset, startOffset + num2, fieldInfo.FieldType));
+                        fieldInfo.SetValue(obj, ReadPayloadRecursive(data, ref offset, startOffset + size, fieldInfo.FieldType));
                     }
-                    if (offset < startOffset + num2)
+                    if (offset < startOffset + size)
                     {
-                        offset = startOffset + num2;
+                        offset = startOffset + size;
                     }
                     return obj;
                 }
@@ -274,8 +261,7 @@ namespace ZENSATIA.Ubiquity.Network
                     Extract(ref data);
                 }
                 int offset = 0;
-                object obj = ReadPayloadRecursive(data, ref offset, data?.Length ?? 0, typeof(T), firstRecursion: true);
-                return (T)obj;
+                return (T)ReadPayloadRecursive(data, ref offset, data?.Length ?? 0, typeof(T), firstRecursion: true);
             }
         }
 
@@ -286,25 +272,25 @@ namespace ZENSATIA.Ubiquity.Network
                 if (value != null)
                 {
                     byte[] bytes = Encoding.Unicode.GetBytes(value);
-                    byte[] bytes2 = BitConverter.GetBytes(bytes.Length);
-                    byte[] array = new byte[bytes.Length + bytes2.Length + 1];
-                    array[0] = 2;
-                    Buffer.BlockCopy(bytes2, 0, array, 1, bytes2.Length);
-                    Buffer.BlockCopy(bytes, 0, array, 1 + bytes2.Length, bytes.Length);
+                    byte[] lengthBytes = BitConverter.GetBytes(bytes.Length);
+                    byte[] array = new byte[bytes.Length + lengthBytes.Length + 1];
+                    array[0] = (byte)PassedTypes.tString;
+                    Buffer.BlockCopy(lengthBytes, 0, array, 1, lengthBytes.Length);
+                    Buffer.BlockCopy(bytes, 0, array, 1 + lengthBytes.Length, bytes.Length);
                     return array;
                 }
-                byte[] bytes3 = BitConverter.GetBytes(0);
-                byte[] array2 = new byte[bytes3.Length + 1];
-                array2[0] = 2;
-                Buffer.BlockCopy(bytes3, 0, array2, 1, bytes3.Length);
-                return array2;
+                byte[] zeroLength = BitConverter.GetBytes(0);
+                byte[] empty = new byte[zeroLength.Length + 1];
+                empty[0] = (byte)PassedTypes.tString;
+                Buffer.BlockCopy(zeroLength, 0, empty, 1, zeroLength.Length);
+                return empty;
             }
 
             private static byte[] Serialize(short value)
             {
                 byte[] bytes = BitConverter.GetBytes(value);
                 byte[] array = new byte[1 + bytes.Length];
-                array[0] = 10;
+                array[0] = (byte)PassedTypes.tShort;
                 Buffer.BlockCopy(bytes, 0, array, 1, bytes.Length);
                 return array;
             }
@@ -313,7 +299,7 @@ namespace ZENSATIA.Ubiquity.Network
             {
                 byte[] bytes = BitConverter.GetBytes(value);
                 byte[] array = new byte[1 + bytes.Length];
-                array[0] = 11;
+                array[0] = (byte)PassedTypes.tUShort;
                 Buffer.BlockCopy(bytes, 0, array, 1, bytes.Length);
                 return array;
             }
@@ -322,7 +308,7 @@ namespace ZENSATIA.Ubiquity.Network
             {
                 byte[] bytes = BitConverter.GetBytes(value);
                 byte[] array = new byte[1 + bytes.Length];
-                array[0] = 1;
+                array[0] = (byte)PassedTypes.tInt;
                 Buffer.BlockCopy(bytes, 0, array, 1, bytes.Length);
                 return array;
             }
@@ -332,7 +318,7 @@ namespace ZENSATIA.Ubiquity.Network
                 int num = value == null ? 0 : value.Length;
                 byte[] bytes = BitConverter.GetBytes(num);
                 byte[] array = new byte[1 + bytes.Length + num];
-                array[0] = 3;
+                array[0] = (byte)PassedTypes.tBytes;
                 Buffer.BlockCopy(bytes, 0, array, 1, bytes.Length);
                 if (value != null)
                 {
@@ -345,7 +331,7 @@ namespace ZENSATIA.Ubiquity.Network
             {
                 byte[] bytes = BitConverter.GetBytes(value);
                 byte[] array = new byte[1 + bytes.Length];
-                array[0] = 4;
+                array[0] = (byte)PassedTypes.tLong;
                 Buffer.BlockCopy(bytes, 0, array, 1, bytes.Length);
                 return array;
             }
@@ -354,7 +340,7 @@ namespace ZENSATIA.Ubiquity.Network
             {
                 byte[] bytes = BitConverter.GetBytes(value);
                 byte[] array = new byte[1 + bytes.Length];
-                array[0] = 9;
+                array[0] = (byte)PassedTypes.tULong;
                 Buffer.BlockCopy(bytes, 0, array, 1, bytes.Length);
                 return array;
             }
@@ -363,7 +349,7 @@ namespace ZENSATIA.Ubiquity.Network
             {
                 byte[] bytes = BitConverter.GetBytes(value);
                 byte[] array = new byte[1 + bytes.Length];
-                array[0] = 5;
+                array[0] = (byte)PassedTypes.tBool;
                 Buffer.BlockCopy(bytes, 0, array, 1, bytes.Length);
                 return array;
             }
@@ -372,7 +358,7 @@ namespace ZENSATIA.Ubiquity.Network
             {
                 byte[] bytes = BitConverter.GetBytes((ulong)value.Ticks);
                 byte[] array = new byte[1 + bytes.Length];
-                array[0] = 8;
+                array[0] = (byte)PassedTypes.tDateTime;
                 Buffer.BlockCopy(bytes, 0, array, 1, bytes.Length);
                 return array;
             }
@@ -380,11 +366,11 @@ namespace ZENSATIA.Ubiquity.Network
             private static byte[] Serialize(MyDateTimeOffset value)
             {
                 byte[] bytes = BitConverter.GetBytes((ulong)value.DateTime.Ticks);
-                byte[] bytes2 = BitConverter.GetBytes((ulong)value.Offset.Ticks);
-                byte[] array = new byte[1 + bytes.Length + bytes2.Length];
-                array[0] = 12;
+                byte[] offsetBytes = BitConverter.GetBytes((ulong)value.Offset.Ticks);
+                byte[] array = new byte[1 + bytes.Length + offsetBytes.Length];
+                array[0] = (byte)PassedTypes.tDateTimeOffset;
                 Buffer.BlockCopy(bytes, 0, array, 1, bytes.Length);
-                Buffer.BlockCopy(bytes2, 0, array, 1 + bytes.Length, bytes2.Length);
+                Buffer.BlockCopy(offsetBytes, 0, array, 1 + bytes.Length, offsetBytes.Length);
                 return array;
             }
 
@@ -392,7 +378,7 @@ namespace ZENSATIA.Ubiquity.Network
             {
                 byte[] bytes = BitConverter.GetBytes(value);
                 byte[] array = new byte[1 + bytes.Length];
-                array[0] = 7;
+                array[0] = (byte)PassedTypes.tUInt;
                 Buffer.BlockCopy(bytes, 0, array, 1, bytes.Length);
                 return array;
             }
@@ -456,27 +442,25 @@ namespace ZENSATIA.Ubiquity.Network
                 if (IsList(type))
                 {
                     IList list = (IList)(obj ?? Activator.CreateInstance(type));
-                    List<byte[]> list2 = new List<byte[]>();
-                    object value;
+                    List<byte[]> items = new List<byte[]>();
                     foreach (object item in list)
                     {
-                        value = item;
-                        list2.Add(WritePayloadRecursive(value, list.GetType().GetGenericArguments()[0]));
+                        items.Add(WritePayloadRecursive(item, list.GetType().GetGenericArguments()[0]));
                     }
-                    byte[] bytes = BitConverter.GetBytes(list.Count);
-                    int num = 1 + bytes.Length;
-                    foreach (byte[] item2 in list2)
+                    byte[] countBytes = BitConverter.GetBytes(list.Count);
+                    int size = 1 + countBytes.Length;
+                    foreach (byte[] item in items)
                     {
-                        num += item2.Length;
+                        size += item.Length;
                     }
-                    byte[] array = new byte[num];
-                    array[0] = 13;
-                    Buffer.BlockCopy(bytes, 0, array, 1, bytes.Length);
-                    int num2 = 1 + bytes.Length;
-                    foreach (byte[] item3 in list2)
+                    byte[] array = new byte[size];
+                    array[0] = (byte)PassedTypes.tList;
+                    Buffer.BlockCopy(countBytes, 0, array, 1, countBytes.Length);
+                    int position = 1 + countBytes.Length;
+                    foreach (byte[] item in items)
                     {
-                        Buffer.BlockCopy(item3, 0, array, num2, item3.Length);
-                        num2 += item3.Length;
+                        Buffer.BlockCopy(item, 0, array, position, item.Length);
+                        position += item.Length;
                     }
                     return array;
                 }
@@ -484,48 +468,46 @@ namespace ZENSATIA.Ubiquity.Network
                 {
                     if (firstRecursion)
                     {
-                        List<byte[]> list3 = new List<byte[]>();
+                        List<byte[]> parts = new List<byte[]>();
                         foreach (FieldInfo fieldInfo in ProtocolFieldCache.GetFields(obj.GetType()))
                         {
-                            list3.Add(WritePayloadRecursive(fieldInfo.GetValue(obj), fieldInfo.FieldType));
+                            parts.Add(WritePayloadRecursive(fieldInfo.GetValue(obj), fieldInfo.FieldType));
                         }
-                        int num3 = 0;
-                        foreach (byte[] item4 in list3)
+                        int size = 0;
+                        foreach (byte[] part in parts)
                         {
-                            num3 += item4.Length;
+                            size += part.Length;
                         }
-                        int num4 = num3;
-                        byte[] array2 = new byte[num4];
-                        int num5 = 0;
-                        foreach (byte[] item5 in list3)
+                        byte[] result = new byte[size];
+                        int position = 0;
+                        foreach (byte[] part in parts)
                         {
-                            Buffer.BlockCopy(item5, 0, array2, num5, item5.Length);
-                            num5 += item5.Length;
+                            Buffer.BlockCopy(part, 0, result, position, part.Length);
+                            position += part.Length;
                         }
-                        return array2;
+                        return result;
                     }
-                    List<byte[]> list4 = new List<byte[]>();
-                    foreach (FieldInfo fieldInfo2 in ProtocolFieldCache.GetFields(obj.GetType()))
+                    List<byte[]> fieldParts = new List<byte[]>();
+                    foreach (FieldInfo fieldInfo in ProtocolFieldCache.GetFields(obj.GetType()))
                     {
-                        list4.Add(WritePayloadRecursive(fieldInfo2.GetValue(obj), fieldInfo2.FieldType));
+                        fieldParts.Add(WritePayloadRecursive(fieldInfo.GetValue(obj), fieldInfo.FieldType));
                     }
-                    int num6 = 0;
-                    foreach (byte[] item6 in list4)
+                    int fieldsSize = 0;
+                    foreach (byte[] part in fieldParts)
                     {
-                        num6 += item6.Length;
+                        fieldsSize += part.Length;
                     }
-                    byte[] bytes2 = BitConverter.GetBytes(num6);
-                    int num7 = 1 + bytes2.Length + num6;
-                    byte[] array3 = new byte[num7];
-                    array3[0] = 14;
-                    Buffer.BlockCopy(bytes2, 0, array3, 1, bytes2.Length);
-                    int num8 = 1 + bytes2.Length;
-                    foreach (byte[] item7 in list4)
+                    byte[] sizeBytes = BitConverter.GetBytes(fieldsSize);
+                    byte[] record = new byte[1 + sizeBytes.Length + fieldsSize];
+                    record[0] = (byte)PassedTypes.tStruct;
+                    Buffer.BlockCopy(sizeBytes, 0, record, 1, sizeBytes.Length);
+                    int recordPosition = 1 + sizeBytes.Length;
+                    foreach (byte[] part in fieldParts)
                     {
-                        Buffer.BlockCopy(item7, 0, array3, num8, item7.Length);
-                        num8 += item7.Length;
+                        Buffer.BlockCopy(part, 0, record, recordPosition, part.Length);
+                        recordPosition += part.Length;
                     }
-                    return array3;
+                    return record;
                 }
                 return new byte[0];
             }
@@ -580,14 +562,14 @@ namespace ZENSATIA.Ubiquity.Network
             {
                 try
                 {
-                    byte[] array = ZLib.Compress(data);
-                    byte[] bytes = BitConverter.GetBytes(value: true);
-                    byte[] bytes2 = BitConverter.GetBytes(data.Length);
-                    byte[] array2 = new byte[bytes.Length + bytes2.Length + array.Length];
-                    Buffer.BlockCopy(bytes, 0, array2, 0, bytes.Length);
-                    Buffer.BlockCopy(bytes2, 0, array2, bytes.Length, bytes2.Length);
-                    Buffer.BlockCopy(array, 0, array2, bytes.Length + bytes2.Length, array.Length);
-                    data = array2;
+                    byte[] compressed = ZLib.Compress(data);
+                    byte[] flag = BitConverter.GetBytes(value: true);
+                    byte[] lengthBytes = BitConverter.GetBytes(data.Length);
+                    byte[] result = new byte[flag.Length + lengthBytes.Length + compressed.Length];
+                    Buffer.BlockCopy(flag, 0, result, 0, flag.Length);
+                    Buffer.BlockCopy(lengthBytes, 0, result, flag.Length, lengthBytes.Length);
+                    Buffer.BlockCopy(compressed, 0, result, flag.Length + lengthBytes.Length, compressed.Length);
+                    data = result;
                 }
                 catch
                 {
@@ -597,11 +579,11 @@ namespace ZENSATIA.Ubiquity.Network
             }
             else
             {
-                byte[] bytes3 = BitConverter.GetBytes(value: false);
-                byte[] array3 = new byte[bytes3.Length + data.Length];
-                Buffer.BlockCopy(bytes3, 0, array3, 0, bytes3.Length);
-                Buffer.BlockCopy(data, 0, array3, bytes3.Length, data.Length);
-                data = array3;
+                byte[] flag = BitConverter.GetBytes(value: false);
+                byte[] result = new byte[flag.Length + data.Length];
+                Buffer.BlockCopy(flag, 0, result, 0, flag.Length);
+                Buffer.BlockCopy(data, 0, result, flag.Length, data.Length);
+                data = result;
             }
         }
 
@@ -610,13 +592,12 @@ namespace ZENSATIA.Ubiquity.Network
             if (BitConverter.ToBoolean(data, 0))
             {
                 int rawLength = BitConverter.ToInt32(data, 1);
-                byte[] array = new byte[data.Length - 5];
-                Buffer.BlockCopy(data, 5, array, 0, array.Length);
-                data = array;
+                byte[] compressed = new byte[data.Length - 5];
+                Buffer.BlockCopy(data, 5, compressed, 0, compressed.Length);
+                data = compressed;
                 try
                 {
-                    byte[] array2 = ZLib.Uncompress(data, rawLength);
-                    data = array2;
+                    data = ZLib.Uncompress(data, rawLength);
                 }
                 catch
                 {
@@ -624,9 +605,9 @@ namespace ZENSATIA.Ubiquity.Network
             }
             else
             {
-                byte[] array3 = new byte[data.Length - 1];
-                Buffer.BlockCopy(data, 1, array3, 0, array3.Length);
-                data = array3;
+                byte[] body = new byte[data.Length - 1];
+                Buffer.BlockCopy(data, 1, body, 0, body.Length);
+                data = body;
             }
         }
 
