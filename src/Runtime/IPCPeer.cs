@@ -41,7 +41,7 @@ namespace Runtime
         {
 			// The lock keeps two Connect calls from racing to replace the stream and start two
 			// reading threads.
-			lock (sync1) {
+			lock (sync) {
 				Socket sock = new Socket (AddressFamily.Unix, SocketType.Stream, ProtocolType.IP);
 				try {
 					UnixEndPoint endPoint = new UnixEndPoint (UnixSocketName);

@@ -84,7 +84,7 @@ namespace Runtime
         /// <summary>
         /// Lock object
         /// </summary>
-        protected object sync1 = new object ();
+        protected object sync = new object ();
 
         /// <summary>
         /// Constructor.

@@ -29,8 +29,7 @@ namespace Runtime
 
         public static IPCMessageHeader GetMessageHeader(byte[] b)
         {
-            IPCMessageHeader h = MarshalEx.DeserializeMsg<IPCMessageHeader>(b);
-            return h;
+            return MarshalEx.DeserializeMsg<IPCMessageHeader>(b);
         }
 
         /// <summary>
@@ -204,8 +203,7 @@ namespace Runtime
             }
             catch { }
 
-            ret = (T)retobj;
-            return ret;
+            return (T)retobj;
         }
 
         /// <summary>

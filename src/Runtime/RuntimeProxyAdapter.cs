@@ -380,19 +380,19 @@ namespace Runtime
                     this.supervisorCountResultReady.Set();
                     break;
                 case RuntimeHostMessage.DeviceOpenRequestAssistanceNoInteractiveReply:
-                    var openReply1 = (ECDeviceOpenRequestAssistanceReply)par;
-                    result = (openReply1.Result == ECDeviceOpenRequestAssistanceResult.Success) ? (int)1 : (int)0;
+                    var openReply = (ECDeviceOpenRequestAssistanceReply)par;
+                    result = (openReply.Result == ECDeviceOpenRequestAssistanceResult.Success) ? 1 : 0;
                     this.isResultReady.Set();
                     break;
                 case RuntimeHostMessage.DeviceCloseRequestAssistanceNoInteractiveReply:
-                    var closeReqReply1 = (ECDeviceCloseRequestAssistanceReply)par;
-                    result = (closeReqReply1.Result == ECDeviceCloseRequestAssistanceResult.Success) ? (int)1 : (int)0;
+                    var closeReqReply = (ECDeviceCloseRequestAssistanceReply)par;
+                    result = (closeReqReply.Result == ECDeviceCloseRequestAssistanceResult.Success) ? 1 : 0;
                     this.isResultReady.Set();
                     break;
                 case RuntimeHostMessage.ConnectionLogsNoInteractiveExportCompleted:
                     // This is inverted on purpose to match the export convention: a payload of 1
                     // means success and becomes 0, and anything else becomes 1.
-                    result = ((int)par == 1) ? (int) 0 : (int) 1;
+                    result = ((int)par == 1) ? 0 : 1;
                     this.isResultReady.Set();
                     break;                    
                 case RuntimeHostMessage.DeviceCanRequestAssistanceNotify:

@@ -185,7 +185,7 @@ namespace ZENSATIA.Compression
 				unmanagedOutput = Marshal.AllocHGlobal((int)sizeOutput);
 				// Compress
 				int error = Native.Compress2(unmanagedOutput, ref sizeOutput, unmanagedInput,
-					(uint)input.Length, -1);
+					(uint)input.Length, (int)CompressionLevel.Z_DEFAULT_COMPRESSION);
 				// zlib reports failure with negative codes; zero or above is success.
 				if (error < 0)
 					throw new Exception("An error occurred while compressing");
