@@ -83,9 +83,7 @@ namespace Runtime
         {
             // CreateInstance needs a parameterless constructor. For struct T, boxing into retobj
             // lets SetValue change the same copy that is returned.
-            T ret = Activator.CreateInstance<T>();
-
-            object retobj = ret;
+            object retobj = Activator.CreateInstance<T>();
             try
             {
                 int offset = startoffset;
