@@ -99,10 +99,9 @@ namespace Runtime
 		}
 
 		[HandleProcessCorruptedStateExceptions, SecurityCritical]
-		static void UnhandledException(object sender, UnhandledExceptionEventArgs ex)
+		static void UnhandledException(object sender, UnhandledExceptionEventArgs e)
 		{
-			Exception exObj = (Exception)ex.ExceptionObject;
-			Logger.LogCrashDump(exObj);
+			Logger.LogCrashDump((Exception)e.ExceptionObject);
 		}
 	}
 }

@@ -140,7 +140,7 @@ namespace Runtime
 						remoteDesktop.GetCurrentViewOffset(out XOffset, out YOffset);						
 						// Code 1 is a move; every other code is passed through with primary
 						// display size.
-						if (msg.MsgCode == 1) //ECMouseFlag.ECMouseMove
+						if (msg.MsgCode == (int)MouseMessageCode.Move)
 						{
 						   RemoteDesktopBase.UpdateMousePosition( msg.X + XOffset, msg.Y + YOffset);
 

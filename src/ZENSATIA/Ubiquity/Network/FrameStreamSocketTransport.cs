@@ -93,7 +93,7 @@ namespace ZENSATIA.Ubiquity.Network
     					/// If read's less than raw message length -> read from net
     					if( this.EncryptedReceiveMessageRead<2)
                         {
-    						int partialLen				= (int)Math.Min( 2 - this.EncryptedReceiveMessageRead, Length-off);
+    						int partialLen				= Math.Min( 2 - this.EncryptedReceiveMessageRead, Length-off);
     						Buffer.BlockCopy( Payload, Offset+off, this.EncryptedRawMessage, this.EncryptedReceiveMessageRead, partialLen);
     						this.EncryptedReceiveMessageRead+= partialLen;
     						off									+= partialLen;
@@ -104,7 +104,7 @@ namespace ZENSATIA.Ubiquity.Network
     					}
     					if( this.EncryptedReceiveMessageRead<(this.CurrentEncryptedLen + 2))
                         {
-    						int partialLen				= (int)Math.Min( (this.CurrentEncryptedLen)-(this.EncryptedReceiveMessageRead-2), Length-off);
+    						int partialLen				= Math.Min( (this.CurrentEncryptedLen)-(this.EncryptedReceiveMessageRead-2), Length-off);
     						if( partialLen > 0)
                             {
     							Buffer.BlockCopy( Payload, Offset+off, this.EncryptedRawMessage, this.EncryptedReceiveMessageRead, partialLen);

@@ -264,7 +264,7 @@ namespace ZENSATIA.Ubiquity.Network
                         /// If read's less than raw message length -> read from net
                         if (EncryptedReceiveMessageRead < 2)
                         {
-                            int partialLen = (int)Math.Min(2 - EncryptedReceiveMessageRead, Length - off);
+                            int partialLen = Math.Min(2 - EncryptedReceiveMessageRead, Length - off);
                             Buffer.BlockCopy(Payload, Offset + off, EncryptedRawMessage, EncryptedReceiveMessageRead, partialLen);
                             EncryptedReceiveMessageRead += partialLen;
                             off += partialLen;
@@ -283,7 +283,7 @@ namespace ZENSATIA.Ubiquity.Network
                         }
                         if (EncryptedReceiveMessageRead < CurrentEncryptedLen + 2)
                         {
-                            int partialLen = (int)Math.Min(CurrentEncryptedLen - (EncryptedReceiveMessageRead-2), Length - off);
+                            int partialLen = Math.Min(CurrentEncryptedLen - (EncryptedReceiveMessageRead-2), Length - off);
                             if (partialLen > 0)
                             {
                                 Buffer.BlockCopy(Payload, Offset + off, EncryptedRawMessage, EncryptedReceiveMessageRead, partialLen);
