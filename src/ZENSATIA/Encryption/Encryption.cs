@@ -13,9 +13,9 @@ namespace ZENSATIA.Encryption
     class Encryption : IDisposable
     {
         #region Private Fields
-        RijndaelManaged tdes;
-        byte[] desKey;
-        byte[] desIV;
+        RijndaelManaged rijndael;
+        byte[] key;
+        byte[] iv;
         ICryptoTransform Encryptor;
         ICryptoTransform Decryptor;
 
@@ -23,35 +23,35 @@ namespace ZENSATIA.Encryption
         #endregion
 
         #region Constructors
-        public Encryption(byte[] tdesKey, byte[] tdesIV)
+        public Encryption(byte[] key, byte[] iv)
         {
-            tdes = new RijndaelManaged();
-            tdes.BlockSize = 128;
-            tdes.KeySize = 256;
-            tdes.Mode = CipherMode.CBC;
-            tdes.Padding = PaddingMode.PKCS7;
+            rijndael = new RijndaelManaged();
+            rijndael.BlockSize = 128;
+            rijndael.KeySize = 256;
+            rijndael.Mode = CipherMode.CBC;
+            rijndael.Padding = PaddingMode.PKCS7;
 
             // Copies the key and IV so later changes by the caller do not affect this instance.
-            desKey = (byte[])tdesKey.Clone();
-            desIV = (byte[])tdesIV.Clone();
+            this.key = (byte[])key.Clone();
+            this.iv = (byte[])iv.Clone();
 
-            Encryptor = tdes.CreateEncryptor(desKey, desIV);
-            Decryptor = tdes.CreateDecryptor(desKey, desIV);
+            Encryptor = rijndael.CreateEncryptor(this.key, this.iv);
+            Decryptor = rijndael.CreateDecryptor(this.key, this.iv);
         }
 
-        public static void GetKey(out byte[] tdesKey, out byte[] tdesIV)
+        public static void GetKey(out byte[] key, out byte[] iv)
         {
-            RijndaelManaged tdes = new RijndaelManaged();
-            tdes.BlockSize = 128;
-            tdes.KeySize = 256;
-            tdes.Mode = CipherMode.CBC;
-            tdes.Padding = PaddingMode.PKCS7;
+            RijndaelManaged rijndael = new RijndaelManaged();
+            rijndael.BlockSize = 128;
+            rijndael.KeySize = 256;
+            rijndael.Mode = CipherMode.CBC;
+            rijndael.Padding = PaddingMode.PKCS7;
 
-            tdes.GenerateKey();
-            tdes.GenerateIV();
+            rijndael.GenerateKey();
+            rijndael.GenerateIV();
 
-            tdesKey = tdes.Key;
-            tdesIV = tdes.IV;
+            key = rijndael.Key;
+            iv = rijndael.IV;
         }
         #endregion
 
@@ -78,7 +78,7 @@ namespace ZENSATIA.Encryption
 					// On Mono before 4.2.1 the transform is recreated after each use, so every
 					// message starts again from the original IV.
 					if (MonoUtils.MonoVersion != null  &&  MonoUtils.MonoVersion < new Version(4, 2, 1))
-						Encryptor = tdes.CreateEncryptor(desKey, desIV);
+						Encryptor = rijndael.CreateEncryptor(key, iv);
 				}
 			}
         }
@@ -104,7 +104,7 @@ namespace ZENSATIA.Encryption
 				{
 					// Same per-call recreation for the decryptor on older Mono.
 					if (MonoUtils.MonoVersion != null  &&  MonoUtils.MonoVersion < new Version(4, 2, 1))
-						Decryptor = tdes.CreateDecryptor(desKey, desIV);
+						Decryptor = rijndael.CreateDecryptor(key, iv);
 				}
 			}
         }
