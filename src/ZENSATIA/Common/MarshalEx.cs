@@ -42,10 +42,7 @@ namespace ZENSATIA.Common
                 // Call Marshal.PtrToStructure, which will create a
                 // new instance of the First structure, and copy
                 // the data from unmanaged memory to that structure.
-                T thisMessage =
-                    (T)Marshal.PtrToStructure(ptr, typeof(T));
-
-                return thisMessage;
+                return (T)Marshal.PtrToStructure(ptr, typeof(T));
             }
             finally
             {

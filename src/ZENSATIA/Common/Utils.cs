@@ -61,8 +61,7 @@ namespace ZENSATIA.Common
 
         public static string GetBasePath()
         {
-            string exePath = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
-            return exePath;
+            return Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
         }
 
         public static bool IsValidGenericField(string s)
@@ -439,8 +438,7 @@ namespace ZENSATIA.Common
                 {
                     // bytes[0] is the high byte, matching the string overload. Non-IPv4 addresses
                     // give 0.
-                    uint value = (uint)((bytes[0] << 24) | (bytes[1] << 16) | (bytes[2] << 8) | (bytes[3] << 0));
-                    return value;
+                    return (uint)((bytes[0] << 24) | (bytes[1] << 16) | (bytes[2] << 8) | (bytes[3] << 0));
                 }
             }
             return 0;
@@ -489,8 +487,7 @@ namespace ZENSATIA.Common
             // Only a 4-byte array converts. Null or any other length gives 0.
             if (address != null && address.Length == 4)
             {
-                uint value = (uint)((address[0] << 24) | (address[1] << 16) | (address[2] << 8) | (address[3] << 0));
-                return value;
+                return (uint)((address[0] << 24) | (address[1] << 16) | (address[2] << 8) | (address[3] << 0));
             }
             return 0;
         }

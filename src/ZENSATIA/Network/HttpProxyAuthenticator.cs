@@ -84,8 +84,7 @@ namespace ZENSATIA.Network
 			{
 				throw new ProxyConnectionException ("Proxy is not responding.");
 			}
-			int code = ParseResponseCode (line);
-			return code;
+			return ParseResponseCode (line);
 		}
 
 		static bool ContainsPrintableChars(string s)
