@@ -240,6 +240,7 @@ namespace ZENSATIA.Network
 			} else {
 				opaque = string.Empty;
 			}
+			string algorithmParam = string.Empty;
 			string a1 = options.UserName + ":" + realm + ":" + options.Password;
 			string h1 = GetMd5Hash (a1);
 
@@ -247,7 +248,7 @@ namespace ZENSATIA.Network
 				// md5-sess rehashes HA1 with the server nonce and this request's random cnonce, and
 				// the response names the algorithm so that the proxy does the same.
 				h1 = GetMd5Hash (h1+":"+nonce+":"+cnonce);
-				opaque += ", algorithm=" + algorithm;
+				algorithmParam = ", algorithm=" + algorithm;
 			}
 
 			string uri = options.TargetUrl + ":" + options.TargetPort;
@@ -258,7 +259,7 @@ namespace ZENSATIA.Network
 			a1 = h1 + ":" + nonce + ":" + "00000001"+ ":" + cnonce + ":" + "auth" + ":" + h2;
 			string response = GetMd5Hash (a1);
 
-			h.Send("Proxy-Authorization: Digest username=\"{0}\", realm=\"{1}\", nonce=\"{2}\", uri=\"{3}\", qop={4}, nc={5}, cnonce=\"{6}\", response=\"{7}\"{8}", options.UserName, realm, nonce, uri, "auth", "00000001", cnonce, response, opaque);
+			h.Send("Proxy-Authorization: Digest username=\"{0}\", realm=\"{1}\", nonce=\"{2}\", uri=\"{3}\", qop={4}, nc={5}, cnonce=\"{6}\", response=\"{7}\"{8}{9}", options.UserName, realm, nonce, uri, "auth", "00000001", cnonce, response, opaque, algorithmParam);
 		}
 
 		/// <summary>
