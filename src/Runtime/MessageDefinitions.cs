@@ -73,9 +73,8 @@ namespace Runtime {
 		[StructField(4)]
 		public int			ScreenDepthBytes;
 		/// <summary>
-		/// Encoding the agent chose from the PreferredEncoding sent in IPCScreenRefreshControl.
-		/// Encoding settled for this supervisor, which may differ from the PreferredEncoding it
-		/// asked for.
+		/// Encoding the agent chose for this supervisor from the PreferredEncoding sent in
+		/// IPCScreenRefreshControl; it may differ from the one asked for.
 		/// </summary>
 		[StructField(5)]
 		public uint			AgreedEncoding;
